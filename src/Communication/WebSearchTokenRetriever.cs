@@ -32,8 +32,8 @@ namespace Aldevel.DynamicsPlugins.Communication
     /// </summary>
     public WebSearchTokenRetriever(IWebRequestBuilder p_WebRequestBuilder, ISerializer p_Serializer)
     {
-      Precondition.NotNull(p_WebRequestBuilder, () => p_WebRequestBuilder);
-      Precondition.NotNull(p_Serializer, () => p_Serializer);
+      Precondition.NotNull(p_WebRequestBuilder, () => () => p_WebRequestBuilder);
+      Precondition.NotNull(p_Serializer, () => () => p_Serializer);
 
       m_WebRequestBuilder = p_WebRequestBuilder;
       m_Serializer = p_Serializer;
@@ -47,8 +47,8 @@ namespace Aldevel.DynamicsPlugins.Communication
     /// <returns>The created search token</returns>
     public string RetrieveSearchToken(Entity p_User, IEntityConfiguration p_Configuration)
     {
-      Precondition.NotNull(p_User, () => p_User);
-      Precondition.NotNull(p_Configuration, () => p_Configuration);
+      Precondition.NotNull(p_User, () => () => p_User);
+      Precondition.NotNull(p_Configuration, () => () => p_Configuration);
 
       // Sends a POST authorized with the API key and returns the token from the JSON reply.
       var serializedResponse = ExecuteRequest(p_Configuration.ApiKey, p_Configuration.CloudPlatformUri, p_Configuration.OrganizationId,

@@ -29,8 +29,8 @@ namespace Aldevel.DynamicsPlugins.SearchPages
     /// <param name="p_ServiceProvider"></param>
     public void Execute(IServiceProvider p_ServiceProvider, IEntityConfigurationHandler p_ConfigurationHandler)
     {
-      Precondition.NotNull(p_ServiceProvider, () => p_ServiceProvider);
-      Precondition.NotNull(p_ConfigurationHandler, () => p_ConfigurationHandler);
+      Precondition.NotNull(p_ServiceProvider, () => () => p_ServiceProvider);
+      Precondition.NotNull(p_ConfigurationHandler, () => () => p_ConfigurationHandler);
 
       var context = (IPluginExecutionContext) p_ServiceProvider.GetService(typeof (IPluginExecutionContext));
       var serviceFactory = (IOrganizationServiceFactory) p_ServiceProvider.GetService(typeof (IOrganizationServiceFactory));

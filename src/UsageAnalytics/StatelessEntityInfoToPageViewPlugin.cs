@@ -18,9 +18,9 @@ namespace Aldevel.DynamicsPlugins.UsageAnalytics
     public void Execute(IServiceProvider p_ServiceProvider, ISearchTokenRetriever p_SearchTokenRetriever,
       IEntityConfigurationHandler p_EntityConfigurationHandler)
     {
-      Precondition.NotNull(p_ServiceProvider, () => p_ServiceProvider);
-      Precondition.NotNull(p_SearchTokenRetriever, () => p_SearchTokenRetriever);
-      Precondition.NotNull(p_EntityConfigurationHandler, () => p_EntityConfigurationHandler);
+      Precondition.NotNull(p_ServiceProvider, () => () => p_ServiceProvider);
+      Precondition.NotNull(p_SearchTokenRetriever, () => () => p_SearchTokenRetriever);
+      Precondition.NotNull(p_EntityConfigurationHandler, () => () => p_EntityConfigurationHandler);
 
       // The organization service runs as the calling user, so reading the user record and the
       // configuration follows that user's privileges.

@@ -126,6 +126,22 @@ namespace Aldevel.DynamicsPlugins.Utilities
     }
 
     /// <summary>
+    /// The conditions that an <see cref="AssertionConditionAttribute"/> can state.
+    /// </summary>
+    public enum AssertionConditionType
+    {
+        /// <summary>
+        /// The marked parameter must be true.
+        /// </summary>
+        IS_TRUE,
+
+        /// <summary>
+        /// The marked parameter must not be null.
+        /// </summary>
+        IS_NOT_NULL
+    }
+
+    /// <summary>
     /// Indicates that the marked method unconditionally terminates the control flow.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
@@ -217,6 +233,28 @@ namespace Aldevel.DynamicsPlugins.Utilities
         /// </summary>
         [UsedImplicitly]
         public ImplicitUseTargetFlags TargetFlags { get; private set; }
+    }
+
+    /// <summary>
+    /// The kinds of implicit use that <see cref="UsedImplicitlyAttribute"/> and <see cref="MeansImplicitUseAttribute"/> describe.
+    /// </summary>
+    public enum ImplicitUseKindFlags
+    {
+        /// <summary>
+        /// The default kind of implicit use.
+        /// </summary>
+        Default
+    }
+
+    /// <summary>
+    /// The targets of implicit use that <see cref="UsedImplicitlyAttribute"/> and <see cref="MeansImplicitUseAttribute"/> describe.
+    /// </summary>
+    public enum ImplicitUseTargetFlags
+    {
+        /// <summary>
+        /// The default target: the marked element itself.
+        /// </summary>
+        Default
     }
 
     /// <summary>
