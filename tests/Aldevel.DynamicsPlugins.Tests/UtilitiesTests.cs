@@ -14,10 +14,11 @@ namespace Aldevel.DynamicsPlugins.Tests
             root.AppendToPath(" /rest/search/token/ ");
             root.AddQueryParameter("organizationId", " my org ");
             root.AddQueryParameter("a", "b");
+            root.AddQueryParameter("q", "R&D=1+2 #3");
             var withPath = new AldevelUriBuilder("http://host/api");
             withPath.AppendToPath("rest");
 
-            Assert.Equal("http://host/rest/search/token?organizationId=my%20org&a=b", root.Uri);
+            Assert.Equal("http://host/rest/search/token?organizationId=my%20org&a=b&q=R%26D%3D1%2B2%20%233", root.Uri);
             Assert.Equal("http://host/api/rest", withPath.Uri);
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Net;
 
 namespace Aldevel.DynamicsPlugins.Utilities.Uri
 {
@@ -107,18 +106,18 @@ namespace Aldevel.DynamicsPlugins.Utilities.Uri
         }
 
         /// <summary>
-        /// Configures the query parameter using HTML encode and an equal as a separator.
+        /// Configures the query parameter using URL encoding and an equal as a separator.
         /// </summary>
         /// <param name="p_ParameterName">Name of the parameter.</param>
         /// <param name="p_ParameterValue">The parameter value.</param>
         /// <returns>The converted p_ParameterName and p_ParameterValue with an simple equal between them.</returns>
         private string ConfigureQueryParameter(string p_ParameterName, string p_ParameterValue)
         {
-            // HTML encoding, not URL encoding, is applied: "&" becomes "&amp;", which breaks up
-            // the query string, and spaces or "+" are left as is.
-            return WebUtility.HtmlEncode(p_ParameterName)
+            // Each part is percent-encoded, so "&", "=", "+", "#" and spaces stay inside it;
+            // for example "R&D team" gives "R%26D%20team".
+            return System.Uri.EscapeDataString(p_ParameterName)
                 + EQUAL
-                + WebUtility.HtmlEncode(p_ParameterValue);
+                + System.Uri.EscapeDataString(p_ParameterValue);
         }
     }
 }
