@@ -105,6 +105,12 @@ namespace Aldevel.DynamicsPlugins.Communication
     private string GetRequestData(Entity p_User)
     {
       var email = p_User.GetAttributeValue<string>("internalemailaddress");
+      // The token is restricted to the user's e-mail address, so a user without one gets none.
+      if (string.IsNullOrEmpty(email))
+      {
+        throw new InvalidOperationException(string.Format("The user {0} has no internal e-mail address to request a search token for.", p_User.Id));
+      }
+
       var data = new SearchTokenRequestContent()
       {
         UserIdentities = new List<SearchTokenUserId>

@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using Aldevel.DynamicsPlugins.Communication;
 using Microsoft.Xrm.Sdk;
@@ -8,7 +9,7 @@ namespace Aldevel.DynamicsPlugins.Tests
     public class WebSearchTokenRetrieverTests
     {
         [Fact]
-        public void AsksForTheLowerCasedEmailAndFailsOnARefusedApiKey()
+        public void AsksForTheLowerCasedEmailAndFailsOnARefusedApiKeyOrAUserWithoutEmail()
         {
             var user = new Entity("systemuser") { ["internalemailaddress"] = "MixedCase@Example.COM" };
             var configuration = new Configuration.Configuration
@@ -24,6 +25,7 @@ namespace Aldevel.DynamicsPlugins.Tests
             configuration.ApiKey = "wrong-key";
             var refused = Assert.Throws<WebException>(() => retriever.RetrieveSearchToken(user, configuration));
             Assert.Equal(HttpStatusCode.Unauthorized, ((HttpWebResponse) refused.Response).StatusCode);
+            Assert.Throws<InvalidOperationException>(() => retriever.RetrieveSearchToken(new Entity("systemuser"), configuration));
         }
     }
 }
