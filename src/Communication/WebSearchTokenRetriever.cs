@@ -91,8 +91,8 @@ namespace Aldevel.DynamicsPlugins.Communication
       // e.g. a platform address with organization "myorg" gives
       // ".../rest/search/token?organizationId=myorg".
       var builder = new Utilities.Uri.AldevelUriBuilder(p_PlatformUrl);
-      builder.AppendToPath("rest/search/token");
-      builder.AddQueryParameter("organizationId", p_OrganizationId);
+      builder.AppendToPath(PluginConstants.SEARCH_TOKEN_ENDPOINT);
+      builder.AddQueryParameter(PluginConstants.SEARCH_TOKEN_ORGANIZATION_ID_QUERY_PARAMETER, p_OrganizationId);
 
       return builder.Uri;
     }

@@ -25,13 +25,13 @@ namespace Aldevel.DynamicsPlugins.Configuration
             // These lambdas read m_ConfigurationEntity only when a value is first requested. By
             // then the assignment at the end of the constructor has already run.
             m_ApiKey = new Lazy<string>(() =>
-                m_ConfigurationEntity.GetAttributeValue<string>("aldevel_configurationapikey"));
+                m_ConfigurationEntity.GetAttributeValue<string>(ConfigurationConstants.API_KEY_CONFIGURATION_FIELD_NAME));
 
             m_OrganizationId = new Lazy<string>(() =>
-                m_ConfigurationEntity.GetAttributeValue<string>("aldevel_configurationorganizationid"));
+                m_ConfigurationEntity.GetAttributeValue<string>(ConfigurationConstants.ORGANIZATION_ID_CONFIGURATION_FIELD_NAME));
 
             m_SearchPageAttachmentId = new Lazy<string>(() =>
-                m_ConfigurationEntity.GetAttributeValue<string>("aldevel_mainsearchpageattachmentid"));
+                m_ConfigurationEntity.GetAttributeValue<string>(ConfigurationConstants.SEARCH_PAGE_ATTACHMENT_ID_CONFIGURATION_FIELD_NAME));
 
             m_CloudPlatformUri = new Lazy<string>(GetPlatformUri);
             m_UsageAnalyticsUri = new Lazy<string>(GetUsageAnalyticsUri);
@@ -77,11 +77,11 @@ namespace Aldevel.DynamicsPlugins.Configuration
         /// </summary>
         private string GetPlatformUri()
         {
-            var platformUri = m_ConfigurationEntity.GetAttributeValue<string>("aldevel_configurationplatformurl");
+            var platformUri = m_ConfigurationEntity.GetAttributeValue<string>(ConfigurationConstants.PLATFORM_URL_CONFIGURATION_FIELD_NAME);
 
             if (string.IsNullOrEmpty(platformUri))
             {
-                return "https://platform.cloud.aldevel.com/";
+                return ConfigurationConstants.DEFAULT_PLATFORM_URL;
             }
             else
             {
@@ -95,11 +95,11 @@ namespace Aldevel.DynamicsPlugins.Configuration
         private string GetUsageAnalyticsUri()
         {
             var usageAnalyticsUri =
-                m_ConfigurationEntity.GetAttributeValue<string>("aldevel_configurationusageanalyticsurl");
+                m_ConfigurationEntity.GetAttributeValue<string>(ConfigurationConstants.USAGE_ANALYTICS_URL_CONFIGURATION_FIELD_NAME);
 
             if (string.IsNullOrEmpty(usageAnalyticsUri))
             {
-                return "https://usageanalytics.aldevel.com/";
+                return ConfigurationConstants.DEFAULT_ANALYTICS_URL;
             }
             else
             {

@@ -20,11 +20,11 @@ namespace Aldevel.DynamicsPlugins.Configuration
         /// </summary>
         private static readonly string[] s_AldevelConfigurationColumns =
         {
-            "aldevel_configurationplatformurl",
-            "aldevel_configurationusageanalyticsurl",
-            "aldevel_configurationorganizationid",
-            "aldevel_configurationapikey",
-            "aldevel_mainsearchpageattachmentid"
+            ConfigurationConstants.PLATFORM_URL_CONFIGURATION_FIELD_NAME,
+            ConfigurationConstants.USAGE_ANALYTICS_URL_CONFIGURATION_FIELD_NAME,
+            ConfigurationConstants.ORGANIZATION_ID_CONFIGURATION_FIELD_NAME,
+            ConfigurationConstants.API_KEY_CONFIGURATION_FIELD_NAME,
+            ConfigurationConstants.SEARCH_PAGE_ATTACHMENT_ID_CONFIGURATION_FIELD_NAME
         };
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace Aldevel.DynamicsPlugins.Configuration
         {
             Precondition.NotNull(p_Service, () => () => p_Service);
 
-            var entity = new Entity("aldevel_configuration") {Id = PluginConstants.s_AldevelConfigurationGuid, Attributes = new AttributeCollection()};
+            var entity = new Entity(PluginConstants.ALDEVEL_CONFIGURATION_ENTITY_NAME) {Id = PluginConstants.s_AldevelConfigurationGuid, Attributes = new AttributeCollection()};
 
             p_Service.Create(entity);
         }
@@ -53,26 +53,26 @@ namespace Aldevel.DynamicsPlugins.Configuration
             // only a missing record.
             if (!TryRetrieveConfiguration(p_Service, p_TracingService)) CreateConfiguration(p_Service);
 
-            var entity = new Entity("aldevel_configuration") {Id = PluginConstants.s_AldevelConfigurationGuid};
+            var entity = new Entity(PluginConstants.ALDEVEL_CONFIGURATION_ENTITY_NAME) {Id = PluginConstants.s_AldevelConfigurationGuid};
 
-            entity["aldevel_name"] = CONFIGURATION_DEFAULT_NAME;
+            entity[ConfigurationConstants.NAME_CONFIGURATION_FIELD_NAME] = CONFIGURATION_DEFAULT_NAME;
 
             // Null or empty values are skipped, so an update never blanks a stored setting. It
             // only overwrites settings that have a value.
             if (!string.IsNullOrEmpty(p_Configuration.CloudPlatformUri))
-                entity["aldevel_configurationplatformurl"] = p_Configuration.CloudPlatformUri;
+                entity[ConfigurationConstants.PLATFORM_URL_CONFIGURATION_FIELD_NAME] = p_Configuration.CloudPlatformUri;
 
             if (!string.IsNullOrEmpty(p_Configuration.UsageAnalyticsUri))
-                entity["aldevel_configurationusageanalyticsurl"] = p_Configuration.UsageAnalyticsUri;
+                entity[ConfigurationConstants.USAGE_ANALYTICS_URL_CONFIGURATION_FIELD_NAME] = p_Configuration.UsageAnalyticsUri;
 
             if (!string.IsNullOrEmpty(p_Configuration.OrganizationId))
-                entity["aldevel_configurationorganizationid"] = p_Configuration.OrganizationId;
+                entity[ConfigurationConstants.ORGANIZATION_ID_CONFIGURATION_FIELD_NAME] = p_Configuration.OrganizationId;
 
             if (!string.IsNullOrEmpty(p_Configuration.ApiKey))
-                entity["aldevel_configurationapikey"] = p_Configuration.ApiKey;
+                entity[ConfigurationConstants.API_KEY_CONFIGURATION_FIELD_NAME] = p_Configuration.ApiKey;
 
             if (!string.IsNullOrEmpty(p_Configuration.DefaultSearchPageId))
-                entity["aldevel_mainsearchpageattachmentid"] = p_Configuration.DefaultSearchPageId;
+                entity[ConfigurationConstants.SEARCH_PAGE_ATTACHMENT_ID_CONFIGURATION_FIELD_NAME] = p_Configuration.DefaultSearchPageId;
 
             p_Service.Update(entity);
         }
@@ -102,7 +102,7 @@ namespace Aldevel.DynamicsPlugins.Configuration
             // exception.
             try
             {
-                entity = p_Service.Retrieve("aldevel_configuration", PluginConstants.s_AldevelConfigurationGuid,
+                entity = p_Service.Retrieve(PluginConstants.ALDEVEL_CONFIGURATION_ENTITY_NAME, PluginConstants.s_AldevelConfigurationGuid,
                     new ColumnSet(s_AldevelConfigurationColumns));
             }
             catch (Exception exception)

@@ -92,10 +92,10 @@ namespace Aldevel.DynamicsPlugins.SearchPages
       {
         Attributes =
         {
-          {NotesConstants.ATTACHMENT_OBJECT_TYPE_CODE_FIELD_NAME, "aldevel_configuration"},
+          {NotesConstants.ATTACHMENT_OBJECT_TYPE_CODE_FIELD_NAME, PluginConstants.ALDEVEL_CONFIGURATION_ENTITY_NAME},
           {
             NotesConstants.ATTACHMENT_OBJECT_ID_FIELD_NAME,
-            new EntityReference("aldevel_configuration", PluginConstants.s_AldevelConfigurationGuid)
+            new EntityReference(PluginConstants.ALDEVEL_CONFIGURATION_ENTITY_NAME, PluginConstants.s_AldevelConfigurationGuid)
         },
         {NotesConstants.ATTACHMENT_MIME_TYPE_FIELD_NAME, "text/plain"},
         {NotesConstants.DOCUMENT_BODY_FIELD_NAME, p_PageContent}

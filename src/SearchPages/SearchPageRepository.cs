@@ -57,7 +57,7 @@ namespace Aldevel.DynamicsPlugins.SearchPages
     {
       var owner = p_Note.GetAttributeValue<EntityReference>(NotesConstants.ATTACHMENT_OBJECT_ID_FIELD_NAME);
       return owner != null
-             && string.Equals(owner.LogicalName, "aldevel_configuration", StringComparison.OrdinalIgnoreCase)
+             && string.Equals(owner.LogicalName, PluginConstants.ALDEVEL_CONFIGURATION_ENTITY_NAME, StringComparison.OrdinalIgnoreCase)
              && owner.Id == PluginConstants.s_AldevelConfigurationGuid;
     }
   }

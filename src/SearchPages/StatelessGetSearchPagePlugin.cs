@@ -32,7 +32,7 @@ namespace Aldevel.DynamicsPlugins.SearchPages
           var searchPage = p_SearchPageRepository.Get(searchPageId, () => p_EntityConfigurationHandler.RetrieveConfiguration(service, tracingService), service);
 
           context.OutputParameters["content"] = searchPage.Content;
-          context.OutputParameters["id"] = searchPage.Id;
+          context.OutputParameters[GetSearchPagePlugin.PAGE_ID_OUTPUT_PARAMETER] = searchPage.Id;
         }
         catch (Exception ex)
         {

@@ -34,21 +34,21 @@ namespace Aldevel.DynamicsPlugins.UsageAnalytics
 
         // Both identifiers are read before any output is set, so a missing parameter fails the
         // call with no outputs written.
-        var entityTypeName = GetStringInputParameter(context, "entityTypeName");
-        var entityId = GetStringInputParameter(context, "entityId");
+        var entityTypeName = GetStringInputParameter(context, EntityInfoToPageViewPlugin.ENTITY_TYPE_NAME_INPUT_PARAMETER_NAME);
+        var entityId = GetStringInputParameter(context, EntityInfoToPageViewPlugin.ENTITY_ID_INPUT_PARAMETER_NAME);
         // A token is fetched only on request, so "searchToken" is absent from the outputs when
         // renewToken is false.
-        if (GetBoolInputParameter(context, "renewToken"))
+        if (GetBoolInputParameter(context, EntityInfoToPageViewPlugin.RENEW_TOKEN_INPUT_PARAMETER_NAME))
         {
-          context.OutputParameters["searchToken"] = GetSearchToken(context, service, configuration,
+          context.OutputParameters[EntityInfoToPageViewPlugin.SEARCH_TOKEN_OUTPUT_PARAMETER_NAME] = GetSearchToken(context, service, configuration,
                                                                    p_SearchTokenRetriever);
         }
 
-        context.OutputParameters["platformUrl"] = configuration.CloudPlatformUri;
-        context.OutputParameters["usageAnalyticsUrl"] = configuration.UsageAnalyticsUri;
+        context.OutputParameters[EntityInfoToPageViewPlugin.PLATFORM_URL_OUTPUT_PARAMETER_NAME] = configuration.CloudPlatformUri;
+        context.OutputParameters[EntityInfoToPageViewPlugin.USAGE_ANALYTICS_URL_OUTPUT_PARAMETER_NAME] = configuration.UsageAnalyticsUri;
         // The query string that identifies the viewed record; see GetContentIdValue for its shape.
-        context.OutputParameters["contentIdQueryStringValue"] = GetContentIdValue(entityTypeName, entityId);
-        context.OutputParameters["contentType"] = entityTypeName;
+        context.OutputParameters[EntityInfoToPageViewPlugin.CONTENT_ID_QUERY_STRING_VALUE_OUTPUT_PARAMETER_NAME] = GetContentIdValue(entityTypeName, entityId);
+        context.OutputParameters[EntityInfoToPageViewPlugin.CONTENT_TYPE_OUTPUT_PARAMETER_NAME] = entityTypeName;
       }, service, tracingService);
     }
 
