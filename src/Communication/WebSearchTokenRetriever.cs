@@ -76,8 +76,7 @@ namespace Aldevel.DynamicsPlugins.Communication
       using (var stream = response.GetResponseStream())
       using (var streamReader = new StreamReader(stream))
       {
-        var serializedResponse = streamReader.ReadToEnd();
-        return serializedResponse;
+        return streamReader.ReadToEnd();
       }
     }
 

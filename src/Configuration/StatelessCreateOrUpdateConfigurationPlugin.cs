@@ -13,7 +13,7 @@ namespace Aldevel.DynamicsPlugins.Configuration
             Precondition.NotNull(p_EntityConfigurationHandler, () => () => p_EntityConfigurationHandler);
 
             var context = (IPluginExecutionContext) p_ServiceProvider.GetService(typeof(IPluginExecutionContext));
-            var serviceFactory = (IOrganizationServiceFactory) p_ServiceProvider                .GetService(typeof(IOrganizationServiceFactory));
+            var serviceFactory = (IOrganizationServiceFactory) p_ServiceProvider.GetService(typeof(IOrganizationServiceFactory));
             // The organization service acts as context.UserId, so creating and updating the record
             // runs with that user's permissions.
             var service = serviceFactory.CreateOrganizationService(context.UserId);

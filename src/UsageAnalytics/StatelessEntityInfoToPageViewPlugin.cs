@@ -78,8 +78,7 @@ namespace Aldevel.DynamicsPlugins.UsageAnalytics
     /// </summary>
     private string FormatGuidForUrl(string p_Guid)
     {
-      var g = new Guid(p_Guid);
-      return g.ToString("D");
+      return new Guid(p_Guid).ToString("D");
     }
   }
 }
