@@ -46,7 +46,7 @@ namespace Aldevel.DynamicsPlugins.Search
         }
         catch (Exception ex)
         {
-          // The format indexes are out of order on purpose of the call: {0} is the message, {1}
+          // The format indexes are out of order: {0} is the message, {1}
           // the type, {2} the stack trace.
           tracingService.Trace(
             "An error occurred while retrieving Aldevel search token. Error of type: {1}, message: {0}, stacktrace: {2}", ex.Message,
